@@ -1,0 +1,120 @@
+using DesktopPlayer.Models;
+using DesktopPlayer.Models.EventArgs;
+using DesktopPlayer.Models.Player;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+
+namespace DesktopPlayer.Core.DataAccess.Providers
+{
+    public class RecentFilesService
+    {
+        private static readonly Lazy<RecentFilesService> instance = new Lazy<RecentFilesService>(() => new RecentFilesService());
+        private const short RecentFilesMaxValue = 5;
+        private readonly List<RecentFile> recentFileList = new List<RecentFile>();
+
+        public event EventHandler<RecentFilesChangedEventArgs> RecentFilesChanged;
+
+        public static RecentFilesService Instance => instance.Value;
+
+        public RecentFilesService()
+        {
+            var recent = SettingsProvider.Instance.GetSettingByKey<List<RecentFile>>("recent");
+            if (recent != null)
+            {
+                recentFileList.AddRange(recent);
+            }
+
+            OnRecentFilesChanged(recentFileList);
+        }
+
+        public bool AddToRecentFiles(List<string> fileList)
+        {
+            var addedFilesCount = fileList.Count;
+            fileList.Reverse();
+            if (addedFilesCount >= RecentFilesMaxValue)
+            {
+                recentFileList.Clear();
+                foreach (var file in fileList)
+                {
+                    recentFileList.Add(new RecentFile { Path = file, Type = FileType.Media });
+                }
+            }
+            else
+            {
+                var filesLimit = RecentFilesMaxValue - recentFileList.Count;
+                if (filesLimit < addedFilesCount)
+                {
+                    recentFileList.RemoveRange(0, addedFilesCount - filesLimit);
+                }
+
+                foreach (var file in fileList)
+                {
+                    AddRecentFileToList(new RecentFile { Path = file, Type = FileType.Media });
+                }
+            }
+
+            OnRecentFilesChanged(recentFileList);
+            return SettingsProvider.Instance.SaveSettingByKey("recent", recentFileList);
+        }
+
+        public bool AddToRecentFiles(RecentFile file)
+        {
+            if (1 > RecentFilesMaxValue - recentFileList.Count)
+            {
+                recentFileList.RemoveRange(0, 1);
+            }
+
+            AddRecentFileToList(file);
+            OnRecentFilesChanged(recentFileList);
+            return SettingsProvider.Instance.SaveSettingByKey("recent", recentFileList);
+        }
+
+        public List<RecentFile> GetRecentFiles()
+        {
+            return recentFileList;
+        }
+
+        public void ClearFiles()
+        {
+            recentFileList.Clear();
+            OnRecentFilesChanged(recentFileList.ToList());
+            SettingsProvider.Instance.SaveSettingByKey("recent", string.Empty);
+        }
+
+        public void UpdateRecentFiles(MediaItem currentMediaItem)
+        {
+            var recentFile = new RecentFile();
+            switch (currentMediaItem.MediaItemType)
+            {
+                case MediaItemType.File:
+                    recentFile.Type = FileType.Media;
+                    recentFile.Path = currentMediaItem.FileInfo.FullName;
+                    break;
+                case MediaItemType.Url:
+                    recentFile.Type = FileType.Link;
+                    recentFile.Path = currentMediaItem.Source;
+                    break;
+            }
+
+            AddRecentFileToList(recentFile);
+            OnRecentFilesChanged(recentFileList);
+        }
+
+        private void OnRecentFilesChanged(List<RecentFile> recent)
+        {
+            RecentFilesChanged?.Invoke(this, new RecentFilesChangedEventArgs(recent));
+        }
+
+        private void AddRecentFileToList(RecentFile recentFile)
+        {
+            if (recentFileList.Contains(recentFile))
+            {
+                recentFileList.Remove(recentFile);
+            }
+
+            recentFileList.Add(recentFile);
+        }
+    }
+}

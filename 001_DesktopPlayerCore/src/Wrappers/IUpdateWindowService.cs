@@ -1,0 +1,8 @@
+namespace DesktopPlayer.Core.Wrappers
+{
+    public interface IUpdateWindowService
+    {
+        void ShowUpdateWindow(object dataContext);
+        void ShowSuccessUpdateWindow();
+    }
+}
