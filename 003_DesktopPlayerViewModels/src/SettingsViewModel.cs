@@ -285,14 +285,14 @@ namespace DesktopPlayer.ViewModels
                 {
                     if (subtitles.Count > 0)
                     {
-                        // With exactly one entry in the list, a header item of type Subtitle is
+                        // With exactly one entry in the list, a header item of type Separator is
                         // inserted at index 0 ahead of the new subtitle items. With zero entries
                         // or more than one, no header is added.
                         if (this.availableSubtitles.Count == 1)
                         {
                             var subTitleMenuItem = new CustomMenuItem
                             {
-                                Type = MenuItemType.Subtitle,
+                                Type = MenuItemType.Separator,
                             };
 
                             this.availableSubtitles.Insert(0, subTitleMenuItem);
@@ -304,14 +304,13 @@ namespace DesktopPlayer.ViewModels
                             {
                                 var subTitleItem = new CustomMenuItem
                                 {
-                                    Type = MenuItemType.SubtitleItem,
+                                    Type = MenuItemType.Sub,
                                     Command = ChooseSubtitleCommand,
                                     Parameter = subtitle
                                 };
 
                                 // A subtitle with ID -1 is listed under the localized Off header
-                                // instead of its own name, yet it is still a selectable
-                                // SubtitleItem.
+                                // instead of its own name, yet it is still a selectable Sub item.
                                 if (subtitle.ID != -1)
                                 {
                                     subTitleItem.Header = subtitle.Name;
@@ -330,17 +329,17 @@ namespace DesktopPlayer.ViewModels
                         // check, so the provider must already hold a selected subtitle. If no item
                         // has that ID, SelectedSubtitle becomes null.
                         this.SelectedSubtitle = this.availableSubtitles.FirstOrDefault(c =>
-                           (c.Type == MenuItemType.SubtitleItem) && 
+                           (c.Type == MenuItemType.Sub) && 
                            ((Subtitle)c.Parameter).ID == SubtitlesProvider.Instance.SelectedSubtitle.ID);
                     }
                     else
                     {
-                        // An empty subtitle set removes every entry except Title items. ToList
+                        // An empty subtitle set removes every entry except CommonItem items. ToList
                         // copies the matches first, so the collection is not changed while it is
                         // being enumerated.
                         this.availableSubtitles.Where(
 
-                            cmi => cmi.Type != MenuItemType.Title)
+                            cmi => cmi.Type != MenuItemType.CommonItem)
                             .ToList().ForEach(i =>
                            {
                                this.availableSubtitles.Remove(i);
@@ -370,7 +369,7 @@ namespace DesktopPlayer.ViewModels
                 {
                     var newIItem = new CustomMenuItem
                     {
-                        Type = MenuItemType.AudioItem,
+                        Type = MenuItemType.Audio,
                         Header = item.Name,
                         Command = this.ChooseAudioTrackCommand,
                         Parameter = item
@@ -383,7 +382,7 @@ namespace DesktopPlayer.ViewModels
                 // SelectedAudioTrack must not be null here. If no Id matches, the selection stays
                 // null.
                 this.SelectedAudioTrack = this.availableAudioTracks.FirstOrDefault(
-                    c => c.Type == MenuItemType.AudioItem && 
+                    c => c.Type == MenuItemType.Audio && 
                     ((AudioTrack)c.Parameter).Id == this.audioTrackProvider.SelectedAudioTrack.Id 
                 );
             }));

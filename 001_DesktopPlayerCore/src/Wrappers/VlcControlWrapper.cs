@@ -14,6 +14,7 @@ using Vlc.DotNet.Core.Interops.Signatures;
 using Vlc.DotNet.Forms;
 using Vlc.DotNet.Wpf;
 using SubTitle = DesktopPlayer.Models.Player.Subtitle;
+using MediaState = DesktopPlayer.Models.Player.MediaState;
 
 namespace DesktopPlayer.Core.Wrappers
 {
@@ -120,7 +121,7 @@ namespace DesktopPlayer.Core.Wrappers
                     Task.Run(() => Player.Play(media.FileInfo));
                     break;
                 }
-                case MediaItemType.Url:
+                case MediaItemType.DVD:
                 {
                     Task.Run(() => Player.Play(media.Source));
                     break;

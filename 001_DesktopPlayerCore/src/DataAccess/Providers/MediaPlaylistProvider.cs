@@ -238,7 +238,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
         {
             if (currentMediaItem != null)
             {
-                if (playerRepeatMode == PlayerRepeatMode.RepeatOne)
+                if (playerRepeatMode == PlayerRepeatMode.Single)
                 {
                     SetCurrentMediaItem(currentMediaItem);
                 }
@@ -246,7 +246,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 {
                     if (IsShuffle)
                     {
-                        PlayNextRandomMedia(playerRepeatMode == PlayerRepeatMode.RepeatAll);
+                        PlayNextRandomMedia(playerRepeatMode == PlayerRepeatMode.All);
                     }
                     else
                     {
@@ -258,11 +258,11 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                             {
                                 SetCurrentMediaItem(MediaItems[nextItemIndex]);
                             }
-                            else if (playerRepeatMode == PlayerRepeatMode.RepeatAll)
+                            else if (playerRepeatMode == PlayerRepeatMode.All)
                             {
                                 SetCurrentMediaItem(MediaItems.First());
                             }
-                            else if (playerRepeatMode == PlayerRepeatMode.RepeatOff)
+                            else if (playerRepeatMode == PlayerRepeatMode.None)
                             {
                                 SetCurrentMediaItem(null);
                             }

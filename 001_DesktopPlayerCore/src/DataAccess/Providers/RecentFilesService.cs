@@ -38,7 +38,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 recentFileList.Clear();
                 foreach (var file in fileList)
                 {
-                    recentFileList.Add(new RecentFile { Path = file, Type = FileType.Media });
+                    recentFileList.Add(new RecentFile { Path = file, Type = FileType.File });
                 }
             }
             else
@@ -51,7 +51,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
 
                 foreach (var file in fileList)
                 {
-                    AddRecentFileToList(new RecentFile { Path = file, Type = FileType.Media });
+                    AddRecentFileToList(new RecentFile { Path = file, Type = FileType.File });
                 }
             }
 
@@ -89,11 +89,11 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             switch (currentMediaItem.MediaItemType)
             {
                 case MediaItemType.File:
-                    recentFile.Type = FileType.Media;
+                    recentFile.Type = FileType.File;
                     recentFile.Path = currentMediaItem.FileInfo.FullName;
                     break;
-                case MediaItemType.Url:
-                    recentFile.Type = FileType.Link;
+                case MediaItemType.DVD:
+                    recentFile.Type = FileType.Disk;
                     recentFile.Path = currentMediaItem.Source;
                     break;
             }

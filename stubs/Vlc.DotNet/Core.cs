@@ -1,0 +1,124 @@
+// Stand-in for the VLC engine (Vlc.DotNet.Core, not served by NuGet here). It decodes nothing: a
+// media only holds its MRL and options and moves through the states the player gives it.
+using System;
+using Vlc.DotNet.Core.Interops.Signatures;
+
+namespace Vlc.DotNet.Core.Interops.Signatures
+{
+    public enum MediaStates
+    {
+        NothingSpecial,
+        Opening,
+        Buffering,
+        Playing,
+        Paused,
+        Stopped,
+        Ended,
+        Error
+    }
+}
+
+namespace Vlc.DotNet.Core
+{
+    public class VlcMedia : IDisposable
+    {
+        public VlcMedia(string mrl, string[] options)
+        {
+            Mrl = mrl;
+            Options = options;
+        }
+
+        public event EventHandler<VlcMediaStateChangedEventArgs> StateChanged;
+
+        public event EventHandler<VlcMediaParsedChangedEventArgs> ParsedChanged;
+
+        public string Mrl { get; }
+
+        public string[] Options { get; }
+
+        public TimeSpan Duration { get; internal set; }
+
+        public MediaStates State { get; private set; }
+
+        internal void SetState(MediaStates state)
+        {
+            State = state;
+            StateChanged?.Invoke(this, new VlcMediaStateChangedEventArgs(state));
+        }
+
+        internal void SetParsed()
+        {
+            ParsedChanged?.Invoke(this, new VlcMediaParsedChangedEventArgs());
+        }
+
+        public void Dispose()
+        {
+            StateChanged = null;
+            ParsedChanged = null;
+        }
+    }
+
+    public class VlcMediaStateChangedEventArgs : EventArgs
+    {
+        public VlcMediaStateChangedEventArgs(MediaStates state)
+        {
+            State = state;
+        }
+
+        public MediaStates State { get; }
+    }
+
+    public class VlcMediaParsedChangedEventArgs : EventArgs
+    {
+    }
+
+    public class VlcMediaPlayerMediaChangedEventArgs : EventArgs
+    {
+        public VlcMediaPlayerMediaChangedEventArgs(VlcMedia newMedia)
+        {
+            NewMedia = newMedia;
+        }
+
+        public VlcMedia NewMedia { get; }
+    }
+
+    public class VlcMediaPlayerPositionChangedEventArgs : EventArgs
+    {
+        public VlcMediaPlayerPositionChangedEventArgs(float newPosition)
+        {
+            NewPosition = newPosition;
+        }
+
+        public float NewPosition { get; }
+    }
+
+    public class VlcMediaPlayerTimeChangedEventArgs : EventArgs
+    {
+        public VlcMediaPlayerTimeChangedEventArgs(long newTime)
+        {
+            NewTime = newTime;
+        }
+
+        public long NewTime { get; }
+    }
+
+    public class VlcMediaPlayerEndReachedEventArgs : EventArgs
+    {
+    }
+
+    public class VlcMediaPlayerEncounteredErrorEventArgs : EventArgs
+    {
+    }
+
+    public class VlcMediaPlayerPausedEventArgs : EventArgs
+    {
+    }
+
+    public class VlcMediaPlayerPlayingEventArgs : EventArgs
+    {
+    }
+
+    public class VlcMediaPlayerStoppedEventArgs : EventArgs
+    {
+    }
+}
