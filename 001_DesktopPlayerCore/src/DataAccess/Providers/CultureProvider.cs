@@ -77,7 +77,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 ApplyCulture();
 
                 // The sender is the new culture, not a provider instance.
-                SelectedCultureChanged(SelectedCulture, new EventArgs());
+                SelectedCultureChanged?.Invoke(SelectedCulture, new EventArgs());
             }
         }
 
