@@ -124,7 +124,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 };
 
                 MediaItems.Add(MediaItem);
-                StartPlaying();
+                StartPlaying(0);
             }
         }
 
