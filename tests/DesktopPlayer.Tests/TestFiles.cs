@@ -9,9 +9,9 @@ namespace DesktopPlayer.Tests
 {
     internal static class TestFiles
     {
-        public static string NewFolder(params string[] parts)
+        public static string NewFolder()
         {
-            var path = Path.Combine(Path.GetTempPath(), "player-tests", Guid.NewGuid().ToString("N"), Path.Combine(parts));
+            var path = Path.Combine(Path.GetTempPath(), "player-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(path);
             return path;
         }
