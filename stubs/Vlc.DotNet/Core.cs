@@ -1,5 +1,5 @@
 // Stand-in for the VLC engine (Vlc.DotNet.Core, not served by NuGet here). It decodes nothing: a
-// media only holds its MRL and options and moves through the states the player gives it.
+// media only holds its MRL and moves through the states the player gives it.
 using System;
 using Vlc.DotNet.Core.Interops.Signatures;
 
@@ -22,10 +22,9 @@ namespace Vlc.DotNet.Core
 {
     public class VlcMedia : IDisposable
     {
-        public VlcMedia(string mrl, string[] options)
+        public VlcMedia(string mrl)
         {
             Mrl = mrl;
-            Options = options;
         }
 
         public event EventHandler<VlcMediaStateChangedEventArgs> StateChanged;
@@ -33,8 +32,6 @@ namespace Vlc.DotNet.Core
         public event EventHandler<VlcMediaParsedChangedEventArgs> ParsedChanged;
 
         public string Mrl { get; }
-
-        public string[] Options { get; }
 
         public TimeSpan Duration { get; internal set; }
 

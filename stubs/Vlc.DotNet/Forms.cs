@@ -3,7 +3,6 @@
 // and the values set are the values read.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using Vlc.DotNet.Core;
@@ -45,7 +44,7 @@ namespace Vlc.DotNet.Forms
         public VlcTracks Tracks { get; } = new VlcTracks();
     }
 
-    public class VlcControl : Control, ISupportInitialize
+    public class VlcControl : Control
     {
         private VlcMedia media;
 
@@ -75,10 +74,6 @@ namespace Vlc.DotNet.Forms
 
         public VlcTracks SubTitles { get; } = new VlcTracks();
 
-        public void BeginInit()
-        {
-        }
-
         public void EndInit()
         {
             var args = new VlcLibDirectoryNeededEventArgs();
@@ -93,7 +88,7 @@ namespace Vlc.DotNet.Forms
 
         public void Play(string mrl, params string[] options)
         {
-            media = new VlcMedia(mrl, options);
+            media = new VlcMedia(mrl);
             MediaChanged?.Invoke(this, new VlcMediaPlayerMediaChangedEventArgs(media));
             media.SetState(MediaStates.Opening);
             media.SetParsed();
