@@ -37,6 +37,7 @@ namespace DesktopPlayer.ViewModels
             SettingsViewModel = new SettingsViewModel(audioTrackProvider);
             CurrentPlaylistViewModel = new CurrentPlaylistViewModel();
             DetailsViewModel = new DetailsViewModel();
+            EqualizerBands = Player.EqualizerBands.Select(band => new EqualizerBandViewModel(Player, band)).ToList();
 
             OpenFilesCommand = new DelegateCommand(OpenFilesExecute);
             OpenFolderCommand = new DelegateCommand(OpenFolderExecute);
@@ -73,6 +74,8 @@ namespace DesktopPlayer.ViewModels
         public CurrentPlaylistViewModel CurrentPlaylistViewModel { get; private set; }
 
         public DetailsViewModel DetailsViewModel { get; private set; }
+
+        public List<EqualizerBandViewModel> EqualizerBands { get; private set; }
 
         public DelegateCommand OpenFilesCommand { get; private set; }
 

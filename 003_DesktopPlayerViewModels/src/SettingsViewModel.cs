@@ -18,6 +18,8 @@ namespace DesktopPlayer.ViewModels
     {
         private bool isCurrentMediaExist;
 
+        private bool isEqualizerOpen;
+
         private CustomMenuItem selectedLanguage;
 
         private CustomMenuItem selectedSubtitle;
@@ -94,6 +96,22 @@ namespace DesktopPlayer.ViewModels
             {
                 this.isCurrentMediaExist = value;
                 this.OnPropertyChanged("IsCurrentMediaExist");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the Equalizer dialog is open.
+        /// </summary>
+        public bool IsEqualizerOpen
+        {
+            get
+            {
+                return this.isEqualizerOpen;
+            }
+
+            set
+            {
+                this.SetProperty(ref this.isEqualizerOpen, value);
             }
         }
 
@@ -200,6 +218,7 @@ namespace DesktopPlayer.ViewModels
 
         private void ShowEqualizerExecute()
         {
+            this.IsEqualizerOpen = true;
         }
 
         private void ChooseSubtitleExecute(CustomMenuItem subItem)

@@ -1,6 +1,8 @@
 // Stand-in for the VLC engine (Vlc.DotNet.Core, not served by NuGet here). It decodes nothing: a
 // media only holds its MRL and moves through the states the player gives it.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Vlc.DotNet.Core.Interops.Signatures;
 
 namespace Vlc.DotNet.Core.Interops.Signatures
@@ -63,6 +65,39 @@ namespace Vlc.DotNet.Core
         }
 
         public MediaStates State { get; }
+    }
+
+    /// <summary>
+    /// VLC's audio equalizer: a gain in dB for each of VLC's bands. The stand-in only keeps the
+    /// gains; it applies nothing to sound.
+    /// </summary>
+    public class AudioEqualizer
+    {
+        private static readonly float[] BandFrequencies = { 60, 170, 310, 600, 1000, 3000, 6000, 12000, 14000, 16000 };
+
+        private readonly float[] amps = new float[BandFrequencies.Length];
+
+        public static IEnumerable<Band> Bands => BandFrequencies.Select((frequency, index) => new Band((uint)index, frequency));
+
+        public float GetAmp(uint band) => amps[band];
+
+        public void SetAmp(float amp, uint band)
+        {
+            amps[band] = amp;
+        }
+    }
+
+    public class Band
+    {
+        public Band(uint index, float frequency)
+        {
+            Index = index;
+            Frequency = frequency;
+        }
+
+        public uint Index { get; }
+
+        public float Frequency { get; }
     }
 
     public class VlcMediaParsedChangedEventArgs : EventArgs

@@ -74,6 +74,11 @@ namespace Vlc.DotNet.Forms
 
         public VlcTracks SubTitles { get; } = new VlcTracks();
 
+        // The stand-in plays no sound, so the equalizer it is given changes nothing.
+        public void SetEqualizer(AudioEqualizer equalizer)
+        {
+        }
+
         public void EndInit()
         {
             var args = new VlcLibDirectoryNeededEventArgs();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -32,6 +33,7 @@ namespace DesktopPlayer.Core.Wrappers
 
         private Vlc.DotNet.Wpf.VlcControl vlcControl;
 
+        private readonly AudioEqualizer equalizer = new AudioEqualizer();
         private VlcMedia lastMediaItem;
         private MediaStates currentMediaState;
 
@@ -255,6 +257,22 @@ namespace DesktopPlayer.Core.Wrappers
         {
             if (audioTrack != null)
                 Player.Audio.Tracks.Current = Player.Audio.Tracks.All.FirstOrDefault(s => s.ID == audioTrack.Id);
+        }
+
+        /// <summary>
+        /// The bands of VLC's audio equalizer, as VLC reports them.
+        /// </summary>
+        public IEnumerable<Band> EqualizerBands => AudioEqualizer.Bands;
+
+        public float GetEqualizerGain(uint band) => equalizer.GetAmp(band);
+
+        /// <summary>
+        /// Sets a band's gain in dB and hands the equalizer to the player, which applies it at once.
+        /// </summary>
+        public void SetEqualizerGain(uint band, float gain)
+        {
+            equalizer.SetAmp(gain, band);
+            Player.SetEqualizer(equalizer);
         }
 
         /// <summary>
