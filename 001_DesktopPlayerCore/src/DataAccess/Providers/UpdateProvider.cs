@@ -13,7 +13,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
     {
         private const string UpdatePath = "/MP3 DVD XLS/Player/Updates/";
         private const string UpdateFileName = "Update.exe";
-        private const string ServerLink = "http://player.valvirio.example/";
+        private const string ServerLink = "https://player.valvirio.example/";
         private const string UpdateInfo64Link = ServerLink + @"/PlayerUpdates/UpdateInfo64.json";
         private const string UpdateInfo86Link = ServerLink + @"/PlayerUpdates/UpdateInfo86.json";
 
@@ -36,6 +36,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 }
             }
             catch (HttpRequestException) { }
+            catch (TaskCanceledException) { }
             catch (JsonException) { }
 
             return updateInfo;
@@ -105,6 +106,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 }
             }
             catch (HttpRequestException) { }
+            catch (TaskCanceledException) { }
             catch (JsonException) { }
             return isSuccess;
         }
