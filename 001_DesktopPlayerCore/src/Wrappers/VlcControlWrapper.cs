@@ -88,6 +88,7 @@ namespace DesktopPlayer.Core.Wrappers
                 Player.EncounteredError -= PlayerOnEncounteredError;
                 Player.Paused -= PlayerOnPaused;
                 Player.Playing -= PlayerOnPlaying;
+                Player.Stopped -= PlayerOnStopped;
                 Player.MediaChanged -= PlayerOnMediaChanged;
 
                 vlcControl.Dispose();
