@@ -26,6 +26,15 @@ namespace DesktopPlayer.Tests
             Assert.Equal(new RecentFile { Path = first, Type = FileType.File }, recent.Last());
             Assert.Single(recent, r => r.Path == first);
 
+            // Six files played one after another leave only the last five in the list.
+            await provider.GenerateMediaItemsFromPathes(Enumerable.Range(0, 6).Select(i => TestFiles.Touch(folder, i + ".mp3")));
+            for (var i = 0; i < 5; i++)
+            {
+                provider.NextMedia(false);
+            }
+
+            Assert.Equal(provider.MediaItems.Skip(3).Select(m => m.FileInfo.FullName), recent.Select(r => r.Path));
+
             provider.GenerateMediaItemsFromDisk("dvd:///F:/");
             Assert.Equal(new RecentFile { Path = "dvd:///F:/", Type = FileType.Disk }, recent.Last());
         }

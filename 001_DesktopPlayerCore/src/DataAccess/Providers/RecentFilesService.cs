@@ -36,7 +36,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             if (addedFilesCount >= RecentFilesMaxValue)
             {
                 recentFileList.Clear();
-                foreach (var file in fileList)
+                foreach (var file in fileList.Skip(addedFilesCount - RecentFilesMaxValue))
                 {
                     recentFileList.Add(new RecentFile { Path = file, Type = FileType.File });
                 }
@@ -99,6 +99,11 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             }
 
             AddRecentFileToList(recentFile);
+            if (recentFileList.Count > RecentFilesMaxValue)
+            {
+                recentFileList.RemoveAt(0);
+            }
+
             OnRecentFilesChanged(recentFileList);
         }
 
