@@ -22,6 +22,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
         private PlayerRepeatMode playerRepeatMode;
         private CancellationTokenSource cancellationTokenSource;
         private int indexHistory;
+        private int loadStartCount;
         private readonly List<string> playlistHistory;
         private readonly List<string> mediaPlayed;
         private bool isShuffle;
@@ -82,6 +83,8 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             cancellationTokenSource?.Cancel();
             cancellationTokenSource?.Dispose();
             cancellationTokenSource = new CancellationTokenSource();
+            var cancellationToken = cancellationTokenSource.Token;
+            loadStartCount = MediaItems.Count;
 
             var filePathes = new List<string>();
             var directoryPathes = new List<string>();
@@ -95,9 +98,9 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             {
                 GenerateMediaItemsFromFileNames(filePathes, false);
                 StartPlaying();
-                foreach (var path in directoryPathes)
+                foreach (var path in directoryPathes.TakeWhile(path => !cancellationToken.IsCancellationRequested))
                 {
-                    await GenerateMediaItemsFromFolder(path, cancellationTokenSource.Token, false);
+                    await GenerateMediaItemsFromFolder(path, cancellationToken, false);
                 }
             }
         }
@@ -164,7 +167,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 else
                 {
                     var currentItemIndex = MediaItems.IndexOf(currentMediaItem);
-                    if (currentItemIndex != -1)
+                    if (MediaItems.Count > 0)
                     {
                         var previousItemIndex = currentItemIndex - 1;
                         if (previousItemIndex >= 0)
@@ -220,7 +223,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 else
                 {
                     var currentItemIndex = MediaItems.IndexOf(currentMediaItem);
-                    if (currentItemIndex != -1)
+                    if (MediaItems.Count > 0)
                     {
                         var nextItemIndex = currentItemIndex + 1;
                         var nextMediaItem = nextItemIndex < MediaItems.Count ? MediaItems[nextItemIndex] : MediaItems.First();
@@ -251,7 +254,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                     else
                     {
                         var currentItemIndex = MediaItems.IndexOf(currentMediaItem);
-                        if (currentItemIndex != -1)
+                        if (MediaItems.Count > 0)
                         {
                             var nextItemIndex = currentItemIndex + 1;
                             if (nextItemIndex < MediaItems.Count)
@@ -348,7 +351,10 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                         };
                         MediaItems.Add(MediaItem);
                     }
-                    StartPlaying(preLength);
+                    if (preLength == loadStartCount)
+                    {
+                        StartPlaying(preLength);
+                    }
 
                 }));
             }
