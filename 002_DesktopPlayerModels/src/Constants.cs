@@ -26,7 +26,7 @@ namespace DesktopPlayer.Models
         /// Tolerance for comparing doubles such as positions, since exact equality on
         /// floating-point values is unreliable.
         /// </summary>
-        public const double DoubleСomparisonAccuracy = 0.0001;
+        public const double DoubleComparisonAccuracy = 0.0001;
         public const int DefaultVolumeValue = 100;
         public const int HideVideoPanelDelay = 3000;
 
