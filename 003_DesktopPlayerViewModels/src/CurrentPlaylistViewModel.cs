@@ -24,7 +24,7 @@ namespace DesktopPlayer.ViewModels
 
             SetCurrentMediaItemCommand = new DelegateCommand<MediaItem>(SetCurrentMediaItemExecute);
             RemoveMediaItemCommand = new DelegateCommand<MediaItem>(RemoveMediaItemExecute);
-            ClearPlaylistCommand = new DelegateCommand(ClearPlaylistExwcute);
+            ClearPlaylistCommand = new DelegateCommand(ClearPlaylistExecute);
 
             // Changes made on the provider side come back through the CurrentMediaItem setter, so
             // the list selection follows a track switched elsewhere.
@@ -114,7 +114,7 @@ namespace DesktopPlayer.ViewModels
             }
         }
 
-        private void ClearPlaylistExwcute()
+        private void ClearPlaylistExecute()
         {
             bool showWarning = ShowWarning(CommonResources.RemoveAllItemsMessage);
 

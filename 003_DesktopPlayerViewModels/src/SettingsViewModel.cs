@@ -386,7 +386,7 @@ namespace DesktopPlayer.ViewModels
 
                 foreach (var item in eventArgs.AudioTracks)
                 {
-                    var newIItem = new CustomMenuItem
+                    var newItem = new CustomMenuItem
                     {
                         Type = MenuItemType.Audio,
                         Header = item.Name,
@@ -394,7 +394,7 @@ namespace DesktopPlayer.ViewModels
                         Parameter = item
                     };
 
-                    this.availableAudioTracks.Add(newIItem);
+                    this.availableAudioTracks.Add(newItem);
                 }
 
                 // The item is matched by Id against the provider's current track. The provider's
