@@ -73,9 +73,9 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             }
         }
 
-        public async Task GenerateMediaItemsFromPath(string pathes)
+        public async Task GenerateMediaItemsFromPath(string path)
         {
-            await GenerateMediaItemsFromPathes(new[] { pathes });
+            await GenerateMediaItemsFromPathes(new[] { path });
         }
 
         public async Task GenerateMediaItemsFromPathes(IEnumerable<string> pathes)
@@ -121,12 +121,12 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             if (!string.IsNullOrEmpty(dvdPath))
             {
                 MediaItems.Clear();
-                var MediaItem = new MediaItem(dvdPath)
+                var mediaItem = new MediaItem(dvdPath)
                 {
                     Number = MediaItems.Count + 1
                 };
 
-                MediaItems.Add(MediaItem);
+                MediaItems.Add(mediaItem);
                 StartPlaying(0);
             }
         }
@@ -197,8 +197,8 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             }
             else
             {
-                var vRandom = new Random();
-                var currentItemIndex = vRandom.Next(MediaItems.Count);
+                var random = new Random();
+                var currentItemIndex = random.Next(MediaItems.Count);
                 SetCurrentMediaItem(MediaItems[currentItemIndex]);
                 playlistHistory.Insert(0, CurrentMediaItem.Id);
                 indexHistory = 0;
@@ -301,11 +301,11 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                     if (myFile != null && (MediaTypesResources.AudioFormats.Contains(myFile.Extension, StringComparison.InvariantCultureIgnoreCase)
                                            || MediaTypesResources.VideoFormats.Contains(myFile.Extension, StringComparison.InvariantCultureIgnoreCase)))
                     {
-                        var MediaItem = new MediaItem(myFile)
+                        var mediaItem = new MediaItem(myFile)
                         {
                             Number = MediaItems.Count + 1
                         };
-                        MediaItems.Add(MediaItem);
+                        MediaItems.Add(mediaItem);
                     }
                 }
                 StartPlaying(preLength);
@@ -345,11 +345,11 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                     var preLength = MediaItems.Count;
                     foreach (var fileInfo in fileInfos)
                     {
-                        var MediaItem = new MediaItem(fileInfo)
+                        var mediaItem = new MediaItem(fileInfo)
                         {
                             Number = MediaItems.Count + 1
                         };
-                        MediaItems.Add(MediaItem);
+                        MediaItems.Add(mediaItem);
                     }
                     if (preLength == loadStartCount)
                     {
@@ -388,8 +388,8 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 }
                 else
                 {
-                    var vRandom = new Random();
-                    var currentItemIndex = vRandom.Next(queueCount);
+                    var random = new Random();
+                    var currentItemIndex = random.Next(queueCount);
                     var mediaItem = itemsToPlay.ElementAt(currentItemIndex);
                     SetCurrentMediaItem(mediaItem);
                     playlistHistory.Add(CurrentMediaItem.Id);
