@@ -1,3 +1,4 @@
+using DesktopPlayer.Models;
 using DesktopPlayer.Resources.CommonResources;
 using System;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                 // is detected from the OS.
                 if (selectedCulture == null)
                 {
-                    string currentLanguage = SettingsProvider.Instance.GetSettingByKey<string>("lang");
+                    string currentLanguage = SettingsProvider.Instance.GetSettingByKey<string>(Constants.LanguageSettingsKey);
 
                     if (!string.IsNullOrWhiteSpace(currentLanguage))
                     {
@@ -70,7 +71,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             set
             {
                 // Persisted first, so the choice is kept even if applying it throws.
-                SettingsProvider.Instance.SaveSettingByKey("lang", value.Name);
+                SettingsProvider.Instance.SaveSettingByKey(Constants.LanguageSettingsKey, value.Name);
 
                 selectedCulture = value;
 

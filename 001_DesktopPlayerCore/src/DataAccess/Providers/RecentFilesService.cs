@@ -20,7 +20,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
 
         public RecentFilesService()
         {
-            var recent = SettingsProvider.Instance.GetSettingByKey<List<RecentFile>>("recent");
+            var recent = SettingsProvider.Instance.GetSettingByKey<List<RecentFile>>(Constants.RecentFilesSettingsKey);
             if (recent != null)
             {
                 recentFileList.AddRange(recent);
@@ -56,7 +56,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             }
 
             OnRecentFilesChanged(recentFileList);
-            return SettingsProvider.Instance.SaveSettingByKey("recent", recentFileList);
+            return SettingsProvider.Instance.SaveSettingByKey(Constants.RecentFilesSettingsKey, recentFileList);
         }
 
         public bool AddToRecentFiles(RecentFile file)
@@ -68,7 +68,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
 
             AddRecentFileToList(file);
             OnRecentFilesChanged(recentFileList);
-            return SettingsProvider.Instance.SaveSettingByKey("recent", recentFileList);
+            return SettingsProvider.Instance.SaveSettingByKey(Constants.RecentFilesSettingsKey, recentFileList);
         }
 
         public List<RecentFile> GetRecentFiles()
@@ -80,7 +80,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
         {
             recentFileList.Clear();
             OnRecentFilesChanged(recentFileList.ToList());
-            SettingsProvider.Instance.SaveSettingByKey("recent", string.Empty);
+            SettingsProvider.Instance.SaveSettingByKey(Constants.RecentFilesSettingsKey, string.Empty);
         }
 
         public void UpdateRecentFiles(MediaItem currentMediaItem)
