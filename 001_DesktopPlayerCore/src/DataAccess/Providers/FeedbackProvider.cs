@@ -24,7 +24,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             string body = this.GetFeedbackBody();
 
             // Hands the mailto URI to the shell, which opens the default mail client.
-            System.Diagnostics.Process.Start("mailto:support@mediaplayer.example?subject=Feedback&body=" + body);
+            Process.Start("mailto:support@mediaplayer.example?subject=Feedback&body=" + body);
         }
 
         private string GetFeedbackBody()
@@ -37,7 +37,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             string appName = assemblyName.Name;
             string appVersion = assemblyName.Version.ToString();
             string currentLanguage = CultureProvider.SelectedCulture.TwoLetterISOLanguageName;
-            string os = System.Environment.OSVersion.VersionString;
+            string os = Environment.OSVersion.VersionString;
             string processorArchitecture = assemblyName.ProcessorArchitecture.ToString();
 
             // %0D%0A is an encoded CRLF, so each detail sits on its own line. Three in a row leave
