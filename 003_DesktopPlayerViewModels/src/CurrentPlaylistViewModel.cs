@@ -102,23 +102,19 @@ namespace DesktopPlayer.ViewModels
             CurrentMediaItem = item;
         }
 
-        private void RemoveMediaItemExecute(MediaItem obj)
+        private void RemoveMediaItemExecute(MediaItem item)
         {
             // The item is removed only when ShowWarning returns true. A null item throws on Title
             // before any prompt is shown.
-            bool showWarning = ShowWarning(string.Format(CommonResources.RemoveItemMessage, obj.Title));
-
-            if (showWarning)
+            if (ShowWarning(string.Format(CommonResources.RemoveItemMessage, item.Title)))
             {
-                MediaPlaylistProvider.Instance.RemoveMediaItem(obj);
+                MediaPlaylistProvider.Instance.RemoveMediaItem(item);
             }
         }
 
         private void ClearPlaylistExecute()
         {
-            bool showWarning = ShowWarning(CommonResources.RemoveAllItemsMessage);
-
-            if (showWarning)
+            if (ShowWarning(CommonResources.RemoveAllItemsMessage))
             {
                 // This clears the collection obtained from the provider at construction, and
                 // ObservableCollection raises a single Reset notification. CurrentMediaItem is not

@@ -336,7 +336,7 @@ namespace DesktopPlayer.Core.DataAccess.Providers
             }
         }
 
-        private void OnFoldersChecked(List<FileInfo> fileInfos, string s)
+        private void OnFoldersChecked(List<FileInfo> fileInfos, string folderPath)
         {
             if (fileInfos?.Count > 0)
             {
