@@ -46,8 +46,8 @@ namespace DesktopPlayer.Core.DataAccess.Providers
         {
             var result = false;
 
-            var downloadsFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var downloadedFilePath = string.Format("{0}{1}/{2}", downloadsFolderPath, UpdatePath, UpdateFileName);
+            var appDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            var downloadedFilePath = string.Format("{0}{1}/{2}", appDataFolderPath, UpdatePath, UpdateFileName);
             try
             {
                 if (File.Exists(downloadedFilePath))
@@ -81,9 +81,9 @@ namespace DesktopPlayer.Core.DataAccess.Providers
                     {
                         if (response.IsSuccessStatusCode)
                         {
-                            var downloadsFolderPath =
+                            var appDataFolderPath =
                                 Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-                            var updatesFolderPath = string.Format("{0}{1}", downloadsFolderPath, UpdatePath);
+                            var updatesFolderPath = string.Format("{0}{1}", appDataFolderPath, UpdatePath);
                             try
                             {
                                 var updatesDir = Directory.CreateDirectory(updatesFolderPath);
@@ -113,8 +113,8 @@ namespace DesktopPlayer.Core.DataAccess.Providers
 
         public static void InstallUpdates(bool launchApplication = false)
         {
-            var downloadsFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var updateFilePath = string.Format("{0}{1}/{2}", downloadsFolderPath, UpdatePath, UpdateFileName);
+            var appDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+            var updateFilePath = string.Format("{0}{1}/{2}", appDataFolderPath, UpdatePath, UpdateFileName);
             if (File.Exists(updateFilePath))
             {
                 var info = new ProcessStartInfo(updateFilePath);
